@@ -161,7 +161,7 @@ namespace Ads
                             foreach (var page in curpage)
                             {
                                 am.isnextpage = page.Attribute("isnextpage").Value;
-                                am.p = Convert.ToInt32(page.Attribute("isnextpage").Value);
+                                am.p = Convert.ToInt32(page.Attribute("p").Value);
                             }
 
                             OnGetAdsRequest(am);

@@ -24,19 +24,19 @@ namespace SMSShow
 
             if (isShow)
             {
-                Util.AnimationUtil.height(grd2, grd2.ActualHeight + 31, 150, null);
-                Util.AnimationUtil.translateY(line, 31, 150, null);
-                Util.AnimationUtil.translateY(grd, 31, 150, null);
+                Ads.Util.AnimationUtil.height(grd2, grd2.ActualHeight + 31, 150, null);
+                Ads.Util.AnimationUtil.translateY(line, 31, 150, null);
+                Ads.Util.AnimationUtil.translateY(grd, 31, 150, null);
                 grd.Visibility = Visibility.Visible;
-                Util.AnimationUtil.opacity(grd, 1, 150, null);
+                Ads.Util.AnimationUtil.opacity(grd, 1, 150, null);
                 ShowBtns.Add(o);
             }
             else
             {
-                Util.AnimationUtil.translateY(line, 0, 150, null);
-                Util.AnimationUtil.opacity(grd, 0, 150, delegate { grd.Visibility = Visibility.Collapsed;});
-                Util.AnimationUtil.translateY(grd, 0, 150, null);
-                Util.AnimationUtil.height(grd2, grd2.ActualHeight - 31, 200, delegate { ShowBtns.Remove(o);});
+                Ads.Util.AnimationUtil.translateY(line, 0, 150, null);
+                Ads.Util.AnimationUtil.opacity(grd, 0, 150, delegate { grd.Visibility = Visibility.Collapsed;});
+                Ads.Util.AnimationUtil.translateY(grd, 0, 150, null);
+                Ads.Util.AnimationUtil.height(grd2, grd2.ActualHeight - 31, 200, delegate { ShowBtns.Remove(o);});
             }
         }
     }

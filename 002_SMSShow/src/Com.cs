@@ -18,6 +18,7 @@ using System.Collections;
 
 using Coding4Fun.Phone.Controls;
 using System.Text.RegularExpressions;
+using Ads;
 
 namespace SMSShow
 {

@@ -8,6 +8,7 @@ namespace SMSShow.Util
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Ink;
+    using Ads.Util;
 
     public class CommonUtil
     {
