@@ -49,9 +49,9 @@ public class AdsHelperTests : IClassFixture<AdsHelperTests.Server>
         return new AdsHelper("YOUR_APP_ID", "YOUR_CHANNEL_KEY", "YOUR_SOFT_ID", "1", "YOUR_KEY_VALUE");
     }
 
-    static async Task<T> Wait<T>(TaskCompletionSource<T> done)
+    static Task<T> Wait<T>(TaskCompletionSource<T> done)
     {
-        return await done.Task.WaitAsync(TimeSpan.FromSeconds(20));
+        return done.Task.WaitAsync(TimeSpan.FromSeconds(20));
     }
 
     static Task<AdsModels> GetAds(AdsHelper ads, int pos, int p)

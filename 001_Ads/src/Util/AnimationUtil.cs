@@ -21,9 +21,7 @@ namespace Ads.Util
 
         public static void translateY(FrameworkElement element, double to, int msec, Action<object, EventArgs> callback)
         {
-            string property;
-            DependencyObject transform = TransformUtil.getTranslate(element, out property);
-            begin(transform, property, null, to, msec, callback);
+            begin(TransformUtil.getTransform(element), "TranslateY", null, to, msec, callback);
         }
 
         public static void localOffsetY(FrameworkElement element, double to, int msec, Action<object, EventArgs> callback)

@@ -10,28 +10,18 @@ namespace Ads.Util
         /// </summary>
         public static double getTranslateY(FrameworkElement element)
         {
-            CompositeTransform composite = element.RenderTransform as CompositeTransform;
-            if (composite != null)
-                return composite.TranslateY;
-            TranslateTransform translate = element.RenderTransform as TranslateTransform;
-            return translate == null ? 0 : translate.Y;
+            CompositeTransform transform = element.RenderTransform as CompositeTransform;
+            return transform == null ? 0 : transform.TranslateY;
         }
 
         /// <summary>
-        /// 元素的平移变换及其 Y 属性名，没有时新建 CompositeTransform
+        /// 元素的 CompositeTransform，没有时新建
         /// </summary>
-        public static DependencyObject getTranslate(FrameworkElement element, out string property)
+        public static CompositeTransform getTransform(FrameworkElement element)
         {
-            TranslateTransform translate = element.RenderTransform as TranslateTransform;
-            if (translate != null)
-            {
-                property = "Y";
-                return translate;
-            }
-            property = "TranslateY";
             if (!(element.RenderTransform is CompositeTransform))
                 element.RenderTransform = new CompositeTransform();
-            return element.RenderTransform;
+            return (CompositeTransform)element.RenderTransform;
         }
 
         /// <summary>
