@@ -89,6 +89,8 @@ namespace Ads
                 adTimer.Stop();
             isClose = true;
             AdNo = 0;
+            if (adTimerClose != null)
+                adTimerClose.Stop();
             adTimerClose = new DispatcherTimer();
             adTimerClose.Interval = TimeSpan.FromMinutes(closerTime);
             adTimerClose.Tick += (_, __) =>

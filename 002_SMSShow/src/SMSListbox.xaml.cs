@@ -117,6 +117,7 @@ namespace SMSShow
                     }
                 }
             }
+            this.Loaded -= new RoutedEventHandler(SMSListbox_Loaded);
             this.Loaded += new RoutedEventHandler(SMSListbox_Loaded);
         }
         //listbox选择
@@ -277,7 +278,7 @@ namespace SMSShow
             }
             else 
             {
-                str = Com.MarkUrl(Urls.Search) + "&keyword="+ word +"&p=" + _p;
+                str = Com.MarkUrl(Urls.Search) + "&keyword="+ HttpUtility.UrlEncode(word) +"&p=" + _p;
             }
             web.OpenReadAsync(new Uri(str), web);
         }

@@ -57,9 +57,9 @@ namespace SMSShow.Pages
                         XElement xmlroot = XElement.Load(stream);
                         // XML读取,得到node的集合
                         var re = from el in xmlroot.Elements("resultinfo") select el;
-                        foreach (XElement e in re)
+                        foreach (XElement el in re)
                         {
-                            if (e.Attribute("result").Value == "1")//成功
+                            if (el.Attribute("result").Value == "1")//成功
                             {
                                 MessageBox.Show("反馈成功!");
                                 this.NavigationService.GoBack();

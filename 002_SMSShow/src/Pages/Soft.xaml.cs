@@ -81,6 +81,7 @@ namespace SMSShow.Pages
             if (ads == null || ads.list == null || ads.list.Count <= 0)
             {
                 _progress.IsVisible = false;
+                App.ads.OnGetAdsRequest -= ads_OnGetAdsRequest;
                 return;
             }
             lists = new ObservableCollection<AdsModel>(ads.list);
@@ -92,10 +93,11 @@ namespace SMSShow.Pages
         }
         void ads_OnGetAdsRequest2(AdsModels ads)//推荐下载
         {
-            if (ads.list.Count <= 0)
+            if (ads == null || ads.list == null || ads.list.Count <= 0)
             {
                 _progress.IsVisible = false;
                 s_loading2.Text = "暂无数据";
+                App.ads.OnGetAdsRequest -= ads_OnGetAdsRequest2;
                 return;
             }
             if (s_loading2.Visibility == System.Windows.Visibility.Visible)
@@ -117,7 +119,7 @@ namespace SMSShow.Pages
 
 
         bool isNextPage = true;//最新应用翻页
-        int p = 1;
+        static int p = 1;//与 lists 一起保留
         void list_LayoutUpdated(object sender, System.EventArgs e)//最新应用滑动
         {
             var scrollViewer = FindChildOfType<System.Windows.Controls.ScrollViewer>(list);
@@ -140,9 +142,11 @@ namespace SMSShow.Pages
         }
         void ads_nextPage(AdsModels ads)
         {
-            if (ads.list.Count <= 0)
+            if (ads == null || ads.list == null || ads.list.Count <= 0)
             {
                 _progress.IsVisible = false;
+                isNextPage = false;
+                App.ads.OnGetAdsRequest -= ads_nextPage;
                 return;
             }
             p = ads.p;
@@ -159,9 +163,11 @@ namespace SMSShow.Pages
         int p2 = 1;
         void ads_nextPage2(AdsModels ads)
         {
-            if (ads.list.Count <= 0)
+            if (ads == null || ads.list == null || ads.list.Count <= 0)
             {
                 _progress.IsVisible = false;
+                isNextPage2 = false;
+                App.ads.OnGetAdsRequest -= ads_nextPage2;
                 return;
             }
             p2 = ads.p;//推荐下载

@@ -93,7 +93,7 @@ namespace SMSShow.Pages
                 }
                 this._progress.IsVisible = false;
                 // Removing a freshly built delegate works because delegates to the same method on
-                // the same instance compare equal; removal happens only after a successful load.
+                // the same instance compare equal; a failed load removes it the same way.
                 App.ads.OnGetAdDetailRequest -= new AdsHelper.GetAdsDetail(ads_OnGetAdDetailRequest);
             }
             else
@@ -110,6 +110,7 @@ namespace SMSShow.Pages
                 this.s_desc.Visibility = System.Windows.Visibility.Collapsed;
 
                 this._progress.IsVisible = false;
+                App.ads.OnGetAdDetailRequest -= new AdsHelper.GetAdsDetail(ads_OnGetAdDetailRequest);
             }
         }
         /// <summary>

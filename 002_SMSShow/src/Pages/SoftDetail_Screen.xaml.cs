@@ -86,7 +86,11 @@ namespace SMSShow.Pages
             DoubleAnimation da_img2 = (DoubleAnimation)sto_right.Children[0];
             double pixelWidth1 = ((BitmapImage)img.Source).PixelWidth;  
             
-            if (arg.list.Count < index + 2)
+            if (transform.TranslateX > 90)
+                index = (index == 0 ? arg.list.Count : index) - 1;
+            else if (transform.TranslateX >= -90)
+                transform.TranslateX = 0;
+            else if (arg.list.Count < index + 2)
                 index = 0;
             else
                 index++;
@@ -96,11 +100,15 @@ namespace SMSShow.Pages
             {
                 da_img1.To = -(pixelWidth + (480 - pixelWidth) / 2);
                 sto_left.Begin();
-                sto_left.Completed += delegate
+                EventHandler slideOut = null;
+                sto_left.Completed += slideOut = delegate
                 {
+                    sto_left.Completed -= slideOut;
                     img.Source = arg.list[index];
+                    pixelWidth1 = arg.list[index].PixelWidth;
                     da_img2.To = 0;da_img2.From = pixelWidth1 + (480 - pixelWidth1) / 2;
-                    sto_right.Completed += delegate{transform.TranslateX = 0;};
+                    EventHandler slideIn = null;
+                    sto_right.Completed += slideIn = delegate { sto_right.Completed -= slideIn; transform.TranslateX = 0; };
                     sto_right.Begin();
                 };
                 return;
@@ -111,12 +119,16 @@ namespace SMSShow.Pages
             {
                 da_img1.To = (pixelWidth + (480 - pixelWidth) / 2);
                 sto_left.Begin();
-                sto_left.Completed += delegate
+                EventHandler slideOut = null;
+                sto_left.Completed += slideOut = delegate
                 {
+                    sto_left.Completed -= slideOut;
                     img.Source = arg.list[index];
+                    pixelWidth1 = arg.list[index].PixelWidth;
                     da_img2.To = 0; da_img2.From = -(pixelWidth1 + (480 - pixelWidth1) / 2);
                     sto_right.Begin();
-                    sto_right.Completed += delegate { transform.TranslateX = 0; };
+                    EventHandler slideIn = null;
+                    sto_right.Completed += slideIn = delegate { sto_right.Completed -= slideIn; transform.TranslateX = 0; };
                 };
                 return;
             }

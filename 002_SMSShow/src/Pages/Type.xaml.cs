@@ -31,7 +31,7 @@ namespace SMSShow.Pages
                 return;
             }
             SMSType selected = listbox.SelectedItem as SMSType;//选中
-            NavigationService.Navigate(new Uri("/Pages/SMSList.xaml?id=" + selected.Id + "&name=" + selected.Text, UriKind.Relative));
+            NavigationService.Navigate(new Uri("/Pages/SMSList.xaml?id=" + selected.Id + "&name=" + HttpUtility.UrlEncode(selected.Text), UriKind.Relative));
         }
         #endregion 
         void Type_Loaded(object sender, RoutedEventArgs e)

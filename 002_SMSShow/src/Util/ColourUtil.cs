@@ -56,7 +56,7 @@ namespace SMSShow.Util
                 sv = (v - m) / v;
                 // Scaling h to 0–6 makes its integer part pick one of six hue sectors and fract
                 // the position inside it. Example: h = 0, sl = 1, l = 0.5 lands in sector 0 with
-                // fract 0, giving r = 1, g = 0, b = 0.
+                // fract 0, giving r = 1, g = 0, b = 0. h = 1 lands in sector 6, the same hue as 0.
                 h *= 6.0;
                 sextant = (int)h;
                 fract = h - sextant;
@@ -66,6 +66,7 @@ namespace SMSShow.Util
                 switch (sextant)
                 {
                     case 0:
+                    case 6:
                         r = v; g = mid1; b = m;
                         break;
                     case 1:
