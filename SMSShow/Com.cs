@@ -262,7 +262,7 @@ namespace SMSShow
  
     }
 
-    public class Stri : IValueConverter
+    public class StarConv : IValueConverter
     {
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {

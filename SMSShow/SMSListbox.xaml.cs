@@ -190,17 +190,17 @@ namespace SMSShow
         private void GetData(int _p, string word)
         {
             WebClient web = new WebClient();
-            web.OpenReadCompleted += new OpenReadCompletedEventHandler((_, __) =>
+            web.OpenReadCompleted += new OpenReadCompletedEventHandler((sender, args) =>
             {
                 // Hidden before anything else, so both the error path and the success path release
                 // the paging guard in listbox_LayoutUpdated.
                 this.page._progress.IsVisible = false;
-                if (__.Error != null)
+                if (args.Error != null)
                 {
                     MessageBox.Show("暂无数据！");
                     return;
                 }
-                using (Stream s = __.Result)
+                using (Stream s = args.Result)
                 {
                     // Expected response: a root element holding resultinfo with result "1", one
                     // content element per message, and a page element with isnextpage, p and total

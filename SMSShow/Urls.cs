@@ -7,7 +7,7 @@ namespace SMSShow
 {
     public class Urls
     {
-        public static string GetType = "http://service.example/csymptom/sms/types.aspx?";
+        public static string TypeList = "http://service.example/csymptom/sms/types.aspx?";
         public static string ContentList = "http://service.example/csymptom/sms/content.aspx?";
         public static string Search = "http://service.example/csymptom/sms/search.aspx?";
     }

@@ -30,7 +30,7 @@ namespace SMSShow.Pages
         {
             isLoad = true;
         }
-        private void SelectLanauage_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        private void picker_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             if (picker == null || !isLoad) return;
 
@@ -43,8 +43,8 @@ namespace SMSShow.Pages
                     {
                         ImageBrush brush = (Application.Current.Resources["imageBg"] as ImageBrush);
                         brush.ImageSource = new BitmapImage(new Uri("bg.jpg", UriKind.Relative));
-                        SolidColorBrush control1Brush = (Application.Current.Resources["bg_brush"] as SolidColorBrush);
-                        control1Brush.Color = Com.HtmlToColor("#FF1596DE");
+                        SolidColorBrush bgBrush = (Application.Current.Resources["bg_brush"] as SolidColorBrush);
+                        bgBrush.Color = Com.HtmlToColor("#FF1596DE");
                         var c1 = (Color)Application.Current.Resources["bg"];
                         Com.HtmlToColor("#FF1596DE");
                         if (MainPage._listbox!=null)
@@ -84,8 +84,8 @@ namespace SMSShow.Pages
 
                         ImageBrush brush = (Application.Current.Resources["imageBg"] as ImageBrush);
                         brush.ImageSource = new BitmapImage(new Uri("bg2.jpg", UriKind.Relative));
-                        SolidColorBrush control1Brush = (Application.Current.Resources["bg_brush"] as SolidColorBrush);
-                        control1Brush.Color = Com.HtmlToColor("#f24280");
+                        SolidColorBrush bgBrush = (Application.Current.Resources["bg_brush"] as SolidColorBrush);
+                        bgBrush.Color = Com.HtmlToColor("#f24280");
                         var c1 = (Color)Application.Current.Resources["bg"];
                         Com.HtmlToColor("#f24280");
 

@@ -46,15 +46,15 @@ namespace SMSShow.Pages
             PageTitle.Text = NavigationContext.QueryString["name"].ToString();
             string id = NavigationContext.QueryString["id"].ToString();
             WebClient wc = new WebClient();
-            wc.OpenReadCompleted += (_, __) =>
+            wc.OpenReadCompleted += (sender, args) =>
             {
                 _progress.IsVisible = false;
-                if (__.Error != null)
+                if (args.Error != null)
                 {
                     MessageBox.Show("暂无数据！");
                     return;
                 }
-                using (Stream stream = __.Result)
+                using (Stream stream = args.Result)
                 {
                     // 载入XML文档加载xml文件
                     XElement xmlroot = XElement.Load(stream);
@@ -71,7 +71,7 @@ namespace SMSShow.Pages
                                 SMSType t = new SMSType();
                                 t.Id = g.Element("typeid").Value;
                                 t.Text = g.Element("title").Value;
-                                t.Image = DataCom.kao("/SMSShow;component/Images/r_0" + (i % 8 + 1) + ".png");
+                                t.Image = DataCom.LoadImage("/SMSShow;component/Images/r_0" + (i % 8 + 1) + ".png");
                                 Items.Add(t);
                                 i++;
                             }
@@ -85,7 +85,7 @@ namespace SMSShow.Pages
                     }
                 }
             };
-            string url = Com.MarkUrl(Urls.GetType) + "&bigtype=" + id;
+            string url = Com.MarkUrl(Urls.TypeList) + "&bigtype=" + id;
             _progress.IsVisible = true;
             wc.OpenReadAsync(new Uri(url), wc);
         }
