@@ -147,7 +147,7 @@ namespace Ads
                                 {
                                     imgUrl = detail.Element("icon").Value,
                                     url = "http://adserver.example/cpic/downstat.aspx?flatid=2&appid=" + detail.Attribute("appid").Value,
-                                    title = detail.Element("title").Value.ToString(),
+                                    title = detail.Element("title").Value,
                                     appid = detail.Attribute("appid").Value,
                                     downcount = detail.Attribute("downcount").Value,
                                     scores = Convert.ToInt32(detail.Attribute("score").Value),
@@ -214,7 +214,7 @@ namespace Ads
                             foreach (XElement detail in curDetail)
                             {
                                 am.imgUrl = detail.Element("icon").Value;
-                                am.title = detail.Element("title").Value.ToString();
+                                am.title = detail.Element("title").Value;
                                 am.scores = Convert.ToInt32(detail.Element("score").Value);
                                 am.text = detail.Element("remark").Value;
                                 am.size = detail.Element("filesize").Value;

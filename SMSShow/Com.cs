@@ -132,7 +132,7 @@ namespace SMSShow
                 T t = (T)child;
                 if (t.Name == name || string.IsNullOrEmpty(name))
                 {
-                    return (T)child;
+                    return t;
                 }
             }
 
@@ -162,7 +162,7 @@ namespace SMSShow
                 var parentObj = (T)parent;
                 if (parentObj.Name == name || string.IsNullOrEmpty(name))
                 {
-                    return (T)parent;
+                    return parentObj;
                 }
             }
 

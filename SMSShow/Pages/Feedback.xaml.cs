@@ -29,7 +29,7 @@ namespace SMSShow.Pages
             {
                 return;
             }
-            if (txt_content.Text.ToString().Length == 0)
+            if (txt_content.Text.Length == 0)
             {
                 MessageBox.Show("温馨提示:请填写反馈内容!");
                 return;
@@ -39,7 +39,7 @@ namespace SMSShow.Pages
                 MessageBox.Show("温馨提示:请简洁填写,100字以内");
                 return;
             }
-            string url = BackServerUrl + "&content=" + HttpUtility.UrlEncode(txt_content.Text.ToString());
+            string url = BackServerUrl + "&content=" + HttpUtility.UrlEncode(txt_content.Text);
             WebClient wc = new WebClient();
             wc.OpenReadCompleted += ((s, ee) =>
             {

@@ -45,8 +45,6 @@ namespace SMSShow.Pages
                         brush.ImageSource = new BitmapImage(new Uri("bg.jpg", UriKind.Relative));
                         SolidColorBrush bgBrush = (Application.Current.Resources["bg_brush"] as SolidColorBrush);
                         bgBrush.Color = Com.HtmlToColor("#FF1596DE");
-                        var c1 = (Color)Application.Current.Resources["bg"];
-                        Com.HtmlToColor("#FF1596DE");
                         if (MainPage._listbox!=null)
                         {
                             for (int i = 0; i < MainPage._listbox.Items.Count; i++)
@@ -86,8 +84,6 @@ namespace SMSShow.Pages
                         brush.ImageSource = new BitmapImage(new Uri("bg2.jpg", UriKind.Relative));
                         SolidColorBrush bgBrush = (Application.Current.Resources["bg_brush"] as SolidColorBrush);
                         bgBrush.Color = Com.HtmlToColor("#f24280");
-                        var c1 = (Color)Application.Current.Resources["bg"];
-                        Com.HtmlToColor("#f24280");
 
                         if (MainPage._listbox != null)
                         {

@@ -183,16 +183,14 @@ namespace SMSShow.Pages
                 // position.
                 foreach (var im in this.list.Items)
                 {
-                    FrameworkElement fe = (FrameworkElement)this.list.ItemContainerGenerator.ContainerFromItem(im);
-                    Image image = Com.FindVisualChild<Image>(fe);
+                    Image image = Com.FindVisualChild<Image>(this.list.ItemContainerGenerator.ContainerFromItem(im));
                     t.Add((BitmapImage)image.Source);
                 }
 
-                Arg n = new Arg { 
+                App.obj = new Arg { 
                     list = t,
                     selectIndex = list.SelectedIndex
                 };
-                App.obj = n;
 
                 this.NavigationService.Navigate(new Uri("/Pages/SoftDetail_Screen.xaml", UriKind.Relative));
                 

@@ -12,7 +12,6 @@ using Microsoft.Phone.Net.NetworkInformation;
 using Microsoft.Xna.Framework.Media;
 using Microsoft.Phone.Shell;
 using SMSShow;
-using System.Windows.Media.Imaging;
 
 namespace SMSShow.Pages
 {
@@ -84,7 +83,7 @@ namespace SMSShow.Pages
 
             //img2 从右向左平移 动画
             DoubleAnimation da_img2 = (DoubleAnimation)sto_right.Children[0];
-            double pixelWidth1 = ((BitmapImage)img.Source).PixelWidth;  
+            double pixelWidth1;
             
             if (transform.TranslateX > 90)
                 index = (index == 0 ? arg.list.Count : index) - 1;

@@ -43,8 +43,8 @@ namespace SMSShow.Pages
         }
         private void GetData()
         {
-            PageTitle.Text = NavigationContext.QueryString["name"].ToString();
-            string id = NavigationContext.QueryString["id"].ToString();
+            PageTitle.Text = NavigationContext.QueryString["name"];
+            string id = NavigationContext.QueryString["id"];
             WebClient wc = new WebClient();
             wc.OpenReadCompleted += (sender, args) =>
             {

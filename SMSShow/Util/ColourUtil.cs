@@ -29,8 +29,7 @@ namespace SMSShow.Util
             g = Convert.ToByte(Int32.Parse(str.Substring(4, 2), System.Globalization.NumberStyles.AllowHexSpecifier));
             b = Convert.ToByte(Int32.Parse(str.Substring(6, 2), System.Globalization.NumberStyles.AllowHexSpecifier));
 
-            Color color = Color.FromArgb(a, r, g, b);
-            return color;
+            return Color.FromArgb(a, r, g, b);
         }
         /// <summary>
         /// HSL to RGB

@@ -20,10 +20,8 @@ namespace SMSShow.Util
         public static int calcAnimateYTime(FrameworkElement item, double destPosition, double ratio)
         {
             double currentPosition = TransformUtil.getTranslateY(item);
-            int duration_100 = 100;
-            int duration_10 = 50;
             // Example: moving from Y 40 to 240 with ratio 1 gives 50 * 200 / 100 = 100.
-            return (int)(duration_10 * Math.Abs(destPosition - currentPosition) / duration_100 * ratio);
+            return (int)(50 * Math.Abs(destPosition - currentPosition) / 100 * ratio);
         }
     }
 }
